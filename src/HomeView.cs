@@ -99,7 +99,11 @@ public class HomeView : BaseWindow
 
     public void ShowItemTip(bool isShow)
     {
-        
+        _txtItemTips.gameObject.SetActive(isShow);
+        if (isShow)
+        {
+            startTips();
+        }
     }
 
     /// <summary>

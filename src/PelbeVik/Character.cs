@@ -56,6 +56,25 @@ namespace PelbeVik
             {
                 collision.GetComponent<ItemBase>().OnItemWork();
             }
+            SetArea(collision, true);
+        }
+
+        public void OnTriggerExit(Collider collision)
+        {
+            SetArea(collision, false);
+        }
+
+        // エリアのトリガーに立っている間だけフラグを立てる
+        private void SetArea(Collider collision, bool isIn)
+        {
+            if(collision.gameObject.layer == LayerMask.NameToLayer("EnemyArea"))
+            {
+                GameSystem.Instance.IsInEnemyArea.Value = isIn;
+            }
+            else if(collision.gameObject.layer == LayerMask.NameToLayer("ItemArea"))
+            {
+                GameSystem.Instance.IsInItemArea.Value = isIn;
+            }
         }
 
         public void AddHp(int v)

@@ -49,6 +49,8 @@ namespace PelbeVik {
 
             _srcShootWaveCDTime = ShootWaveCDTime;
             GameSystem.Instance.IsInEnemyArea.Subscribe(v => gameObject.SetActive(!v)).AddTo(this);
+            // 敵のレベルはキャラのレベルに合わせる
+            Character.Instance.Level.Subscribe(UpdateLevel).AddTo(this);
         }
 
         private void OnEnable() {

@@ -39,7 +39,9 @@ namespace PelbeVik {
 
       private void _setupMessagePack()
       {
-
+            // The generated formatter goes ahead of the standard resolver.
+            var resolver = CompositeResolver.Create(GeneratedMessagePackResolver.Instance, StandardResolver.Instance);
+            MessagePackSerializer.DefaultOptions = MessagePackSerializerOptions.Standard.WithResolver(resolver);
       }
 
         /// <summary>

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using MasterMemory;
+using PelbeVik;
+using UnityEngine;
+using Xunit;
+
+public class BootTests : GameTest
+{
+    [Fact]
+    public void BootOpensTheTitleWindowFromItsMasterRow()
+    {
+        Assert.Contains("RootGamePresenter start....", Log.ToString());
+        Assert.Contains("Initialize....", Log.ToString());
+        Assert.Equal(SceneConst.RootName.TITLE, ViewController.Instance.nowRoot.Value.key);
+        Assert.True(Find<TitleView>().gameObject.activeInHierarchy);
+        Assert.Equal("TitleRoot", MstViewRootModel.GetRecordBy((int)SceneConst.RootName.TITLE).prefab);
+    }
+
+    [Fact]
+    public void BestScoreIsReadBackByTheNextSetupAndIsNotPlainOnDisk()
+    {
+        SaveCentre.Instance.WriteBestScore(4321);
+        var next = new SaveCentre();
+        next.Setup();
+        Assert.Equal(4321, next.BestScore);
+        var file = File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "QuickSave", "SaveData.json"));
+        Assert.DoesNotContain("4321", Encoding.UTF8.GetString(file));
+        Assert.DoesNotContain("BestScore", Encoding.UTF8.GetString(file));
+    }
+
+    [Fact]
+    public void UnknownMasterKeyThrows()
+    {
+        Assert.Throws<KeyNotFoundException>(() => MstViewRootModel.GetRecordBy(99));
+    }
+}

@@ -94,7 +94,7 @@ public static class Host
         var enemies = EnemyBuilder.Instance.Get<List<DeEnemyController>>("_enemyList");
         var enemy = enemies.OrderBy(e => (e.transform.position - player.transform.position).magnitude).FirstOrDefault();
         output.WriteLine(enemy == null ? "nearest enemy: none"
-            : $"nearest enemy: {enemy.transform.position} hp {enemy.GetComponent<DeDamageable>().currentHitPoints.Value}, {enemies.Count} out");
+            : $"nearest enemy: {enemy.transform.position} hp {enemy.GetComponent<DeDamageable>().currentHitPoints.Value}, {enemies.Count} out, enemy level {EnemyBuilder.Instance.Get<int>("_nowEnemyLevel")}");
         var items = ItemBuilder.Instance.Get<List<ItemBase>>("_objList");
         var item = items.OrderBy(e => (e.transform.position - player.transform.position).magnitude).FirstOrDefault();
         output.WriteLine(item == null ? "nearest item: none" : $"nearest item: {item.transform.position} type {item.itemType}, {items.Count} out");

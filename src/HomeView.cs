@@ -156,7 +156,8 @@ public class HomeView : BaseWindow
             _txtItemTips.text = tips[Singleton<Character>.Instance.Level.Value - 2];
             //... msec幅で遅延実行
             await UniTask.Delay(TimeSpan.FromSeconds(1f));
-            _txtItemTips.gameObject.SetActive(false);
+            // The item tip comes back while items are still out.
+            _txtItemTips.gameObject.SetActive(SingletonClass<GameSystem>.Instance.IsItemHas.Value);
         }
     }
     /// <summary>

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using MasterMemory;
+using MessagePack;
 using PelbeVik;
 using UnityEngine;
 using Xunit;
@@ -16,6 +16,7 @@ public class BootTests : GameTest
         Assert.Equal(SceneConst.RootName.TITLE, ViewController.Instance.nowRoot.Value.key);
         Assert.True(Find<TitleView>().gameObject.activeInHierarchy);
         Assert.Equal("TitleRoot", MstViewRootModel.GetRecordBy((int)SceneConst.RootName.TITLE).prefab);
+        Assert.IsType<GeneratedMessagePackResolver.MstViewRoot_MMItemFormatter>(MessagePackSerializer.DefaultOptions.Resolver.GetFormatter<MstViewRoot_MMItem>());
     }
 
     [Fact]

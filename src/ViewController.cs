@@ -163,6 +163,9 @@ public class ViewController : Singleton<ViewController>
     {
         LoadingView.Instance.showLoading();
 
+        // Unload処理
+        ClearInMemory();
+
         // Prefab準備
         var rootSetting = rootConfig.getRootSetting(rootName);
         MstViewRoot_MMItem rootData = MstViewRootModel.GetRecordBy((int)rootName);

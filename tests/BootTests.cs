@@ -36,4 +36,16 @@ public class BootTests : GameTest
     {
         Assert.Throws<KeyNotFoundException>(() => MstViewRootModel.GetRecordBy(99));
     }
+
+    [Fact]
+    public void GeneratedFormatterKeepsAllNineFieldsAndSkipsUnknownKeys()
+    {
+        var item = new MstViewRoot_MMItem { key = 7, rootDisplayName = "R", prefab = "P", bgmName = "B", showTitle = true,
+            showHeader = true, showFooter = true, showDisplayBtn = true, activeFooterBtn = true };
+        var options = MessagePackSerializer.DefaultOptions;
+        Assert.Equivalent(item, MessagePackSerializer.Deserialize<MstViewRoot_MMItem>(MessagePackSerializer.Serialize(item, options), options));
+        var data = new Dictionary<string, object> { ["kez"] = 1, ["key"] = 3, ["unknownField"] = new[] { 1, 2 }, ["prefab"] = "Q" };
+        var read = MessagePackSerializer.Deserialize<MstViewRoot_MMItem>(MessagePackSerializer.Serialize(data, options), options);
+        Assert.Equal((3, "Q", false), (read.key, read.prefab, read.showTitle));
+    }
 }

@@ -6,7 +6,10 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each test starts the example host afresh, saving to a new folder, with the console captured.</summary>
+/// <summary>
+/// Each test starts the example host afresh, saving to a new folder, with the console captured.
+/// xunit waits for an async void method that a test calls, so such a test ends with a frame run.
+/// </summary>
 public abstract class GameTest : IDisposable
 {
     private readonly TextWriter console = Console.Out;

@@ -49,7 +49,6 @@ namespace Animancer.FSM
         public class WithDefault : StateMachine<TState>
         {
             [SerializeField] private TState _DefaultState;
-            public TState DefaultState => _DefaultState;
 
             /// <summary>Enters the default state once the serialized fields are in place.</summary>
             public virtual void InitializeAfterDeserialize()

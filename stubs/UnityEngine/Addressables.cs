@@ -13,7 +13,6 @@ namespace UnityEngine.AddressableAssets
         [SerializeField] private string m_AssetGUID = "";
         private AssetReferenceGameObject() { }
         public AssetReferenceGameObject(string guid) { m_AssetGUID = guid; }
-        public object RuntimeKey => m_AssetGUID;
         public AsyncOperationHandle<GameObject> LoadAssetAsync() => new AsyncOperationHandle<GameObject>(() => Resources.Load<GameObject>(m_AssetGUID));
     }
 

@@ -68,7 +68,7 @@ public static class Host
         }
     }
 
-    private static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindFirstObjectByType(typeof(T)) as T;
+    public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindFirstObjectByType(typeof(T)) as T;
 
     private static void Click(Button button) => button?.OnPointerClick(new PointerEventData());
 

@@ -14,7 +14,7 @@ public class BootTests : GameTest
         Assert.Contains("RootGamePresenter start....", Log.ToString());
         Assert.Contains("Initialize....", Log.ToString());
         Assert.Equal(SceneConst.RootName.TITLE, ViewController.Instance.nowRoot.Value.key);
-        Assert.True(Find<TitleView>().gameObject.activeInHierarchy);
+        Assert.True(Host.Find<TitleView>().gameObject.activeInHierarchy);
         Assert.Equal("TitleRoot", MstViewRootModel.GetRecordBy((int)SceneConst.RootName.TITLE).prefab);
         Assert.IsType<GeneratedMessagePackResolver.MstViewRoot_MMItemFormatter>(MessagePackSerializer.DefaultOptions.Resolver.GetFormatter<MstViewRoot_MMItem>());
     }

@@ -45,6 +45,4 @@ public abstract class GameTest : IDisposable
 
     /// <summary>Taps the title and waits until HOME is open and READY has gone.</summary>
     protected static void StartRound() => Run("click", "wait 3");
-
-    protected static T Find<T>() where T : UnityEngine.Object => (T)UnityEngine.Object.FindFirstObjectByType(typeof(T));
 }

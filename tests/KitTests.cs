@@ -142,7 +142,7 @@ public class KitTests : GameTest
         var tap = new GameObject("Tap").AddComponent<TapEffect>();
         var view = new GameObject("View", typeof(RectTransform));
         view.AddComponent<AutoHideOutCamera>().rootObj = view;
-        view.AddComponent<WindowComponent>().SetWindow(Find<TitleView>());
+        view.AddComponent<WindowComponent>().SetWindow(Host.Find<TitleView>());
         Run("click", "wait 0.5");
         Assert.False(tap == null);
         Engine.PressMouse(new Vector3(10, 20));
@@ -173,7 +173,7 @@ public class KitTests : GameTest
         Character.Instance.AddHp(1);
         Assert.Equal((2, 120), (unit.currentHitPoints.Value, GameSystem.Instance.Score.Value));
 
-        var home = Find<HomeView>();
+        var home = Host.Find<HomeView>();
         var hearts = home.Get<GameObject[]>("_hpObjs");
         home.ShowHp(2);
         Assert.Equal(new[] { true, true, false }, hearts.Select(h => h.activeSelf));

@@ -36,7 +36,7 @@ public class NavigationTests : GameTest
         Host.Wait(0.1f);
     }
 
-    private NoteWindow Window(int i) => (NoteWindow)Find<BaseRoot>().windows[i];
+    private NoteWindow Window(int i) => (NoteWindow)Host.Find<BaseRoot>().windows[i];
 
     [Fact]
     public void WindowTransitionHandsOnItsParameterAndHistoryBackHandsBackTheSaveData()
@@ -59,7 +59,7 @@ public class NavigationTests : GameTest
     {
         vc.Transition(SceneConst.RootName.HOME, 0, false);
         Host.Wait(0.1f);
-        var home = Find<BaseRoot>();
+        var home = Host.Find<BaseRoot>();
         vc.Transition(SceneConst.RootName.TITLE, 2, false, new Note { text = "to title" });
         Host.Wait(0.1f);
         Assert.True(home == null);
@@ -79,7 +79,7 @@ public class NavigationTests : GameTest
         vc.clearForTutorial();
         Host.Wait(0.1f);
         Assert.Null(vc.GetTransitionData());
-        Assert.True(Find<BaseRoot>() == null);
+        Assert.True(Host.Find<BaseRoot>() == null);
     }
 
     [Fact]

@@ -67,7 +67,7 @@ public class RoundTests : GameTest
     {
         StartRound();
         Run("attack", "wait 0.5");
-        var weapon = Find<Character>().Get<MeleeWeapon>("nowMeleeWeapon").Get<BoxCollider>("m_hitCol");
+        var weapon = Host.Find<Character>().Get<MeleeWeapon>("nowMeleeWeapon").Get<BoxCollider>("m_hitCol");
         Character.Instance.AddExp(9);
         Assert.Equal(1, Character.Instance.Level.Value);
         Character.Instance.AddExp(21);
@@ -143,10 +143,10 @@ public class RoundTests : GameTest
         Assert.True(GameSystem.Instance.IsInEnemyArea.Value);
         Assert.False(EnemyBuilder.Instance.gameObject.activeSelf);
         KillAll();
-        var alpha = Find<HomeView>().Get<TMPro.TextMeshProUGUI>("_txtEnemyTips").color.a;
+        var alpha = Host.Find<HomeView>().Get<TMPro.TextMeshProUGUI>("_txtEnemyTips").color.a;
         Assert.Contains("enemy \"敵なし\"", Show());
         Run("wait 0.3");
-        Assert.NotEqual(alpha, Find<HomeView>().Get<TMPro.TextMeshProUGUI>("_txtEnemyTips").color.a);
+        Assert.NotEqual(alpha, Host.Find<HomeView>().Get<TMPro.TextMeshProUGUI>("_txtEnemyTips").color.a);
         Run("move 1 0", "wait 3.4", "move 0 0");
         Assert.True(EnemyBuilder.Instance.gameObject.activeSelf);
         Assert.True(GameSystem.Instance.IsInItemArea.Value);
@@ -160,7 +160,7 @@ public class RoundTests : GameTest
     public void CoinsPlayTheirSoundAndGiveScoreOrTimeWhileTheItemTipCycles()
     {
         StartRound();
-        var sound = Find<EasySounder>().Get<AudioSource>("_audioSource");
+        var sound = Host.Find<EasySounder>().Get<AudioSource>("_audioSource");
         var tip = Show();
         Run("wait 0.25");
         Assert.NotEqual(tip.Split('\n')[3], Show().Split('\n')[3]);

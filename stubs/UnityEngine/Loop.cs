@@ -112,12 +112,12 @@ namespace UnityEngine
         internal static void Refresh(Component c)
         {
             if (building || c is not Behaviour b || b.destroyed) return;
-            if (!b.awoken && b.gameObject.InScene && b.gameObject.activeInHierarchy)
+            if (!b.awoken && b.gameObject.Live)
             {
                 b.awoken = true;
                 Call(b, "Awake");
             }
-            bool on = b.enabled && b.gameObject.InScene && b.gameObject.activeInHierarchy;
+            bool on = b.enabled && b.gameObject.Live;
             if (on && !b.isOn)
             {
                 b.isOn = true;
@@ -125,12 +125,14 @@ namespace UnityEngine
                 Call(b, "OnEnable");
                 if (!b.started) pendingStarts.Add(b);
             }
-            else if (!on && b.isOn)
-            {
-                b.isOn = false;
-                live.Remove(b);
-                Call(b, "OnDisable");
-            }
+            else if (!on && b.isOn) Disable(b);
+        }
+
+        private static void Disable(Behaviour b)
+        {
+            b.isOn = false;
+            live.Remove(b);
+            Call(b, "OnDisable");
         }
 
         internal static void RefreshTree(GameObject go)
@@ -177,12 +179,7 @@ namespace UnityEngine
         {
             if (c is Behaviour b)
             {
-                if (b.isOn)
-                {
-                    b.isOn = false;
-                    live.Remove(b);
-                    Call(b, "OnDisable");
-                }
+                if (b.isOn) Disable(b);
                 if (b.awoken) Call(b, "OnDestroy");
             }
             c.destroyed = true;
@@ -195,7 +192,7 @@ namespace UnityEngine
         /// </summary>
         private static void Triggers()
         {
-            var boxes = objects.Where(o => o.InScene && o.activeInHierarchy).SelectMany(o => o.components.OfType<BoxCollider>()).ToList();
+            var boxes = objects.Where(o => o.Live).SelectMany(o => o.components.OfType<BoxCollider>()).ToList();
             var now = new Dictionary<(int, int), (BoxCollider, BoxCollider)>();
             for (int i = 0; i < boxes.Count; i++)
                 for (int j = i + 1; j < boxes.Count; j++)
@@ -213,8 +210,8 @@ namespace UnityEngine
             }
             foreach (var (key, (a, b)) in before.Where(p => !now.ContainsKey(p.Key)))
             {
-                if (a.gameObject.InScene && a.gameObject.activeInHierarchy) a.SendMessage("OnTriggerExit", b);
-                if (b.gameObject.InScene && b.gameObject.activeInHierarchy) b.SendMessage("OnTriggerExit", a);
+                if (a.gameObject.Live) a.SendMessage("OnTriggerExit", b);
+                if (b.gameObject.Live) b.SendMessage("OnTriggerExit", a);
             }
         }
 

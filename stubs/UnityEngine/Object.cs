@@ -54,7 +54,7 @@ namespace UnityEngine
 
         /// <summary>The first component of the type on an active object in the scene.</summary>
         public static Object FindFirstObjectByType(Type type) =>
-            Loop.objects.Where(o => o.InScene && o.activeInHierarchy)
+            Loop.objects.Where(o => o.Live)
                 .SelectMany(o => o.components).FirstOrDefault(type.IsInstanceOfType);
     }
 
@@ -79,6 +79,7 @@ namespace UnityEngine
         }
 
         internal bool InScene => !destroyed && !transform.root.gameObject.prefab;
+        internal bool Live => InScene && activeInHierarchy;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)

@@ -78,6 +78,7 @@ public static class Scenes
             .Set("_gameOverUi", gameOver).Set("_txtGoScore", Text(gameOver, "TxtGoScore")).Set("_txtBestScore", Text(gameOver, "TxtBestScore"))
             .Set("_btnReset", Child(gameOver, "BtnReset").AddComponent<Button>()).Set("_btnReturn", Child(gameOver, "BtnReturn").AddComponent<Button>());
         view.AddComponent<HomeLifetimeScope>().Set("_view", home);
+        gameOver.AddComponent<GameOverLifetimeScope>().Set("_view", gameOver.AddComponent<GameOverView>());
         var baseRoot = root.AddComponent<BaseRoot>();
         baseRoot.windows = new BaseWindow[] { home };
         return baseRoot;

@@ -182,10 +182,12 @@ public class RoundTests : GameTest
     public void TimeOverShowsANewBestSavesItAndTheNextStartLoadsIt()
     {
         StartRound();
+        Assert.DoesNotContain("GameOverView struct....", Log.ToString());
         GameSystem.Instance.AddScore(70);
         GameSystem.Instance.CdTime = 0.05f;
         Run("wait 0.1");
         Assert.Contains("game over: score \"70\", best \"70(New!)\"", Show());
+        Assert.Contains("GameOverView start....", Log.ToString());
         Assert.False(EnemyBuilder.Instance.gameObject.activeSelf);
         Assert.False(ItemBuilder.Instance.gameObject.activeSelf);
         Assert.Empty(Enemies);

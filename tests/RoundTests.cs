@@ -98,7 +98,7 @@ public class RoundTests : GameTest
         Assert.Equal(20, builder.MaxEnemyCount);
         builder.UpdateLevel(3);
         Assert.Equal(27, builder.MaxEnemyCount);
-        Assert.Equal(3.3f, builder.ShootWaveCDTime, 3);
+        Assert.Equal(1.5f, builder.ShootWaveCDTime, 3);
         builder.UpdateLevel(2);
         Assert.Equal(27, builder.MaxEnemyCount);
         builder.UpdateLevel(5);
@@ -154,6 +154,28 @@ public class RoundTests : GameTest
         var count = Items.Count;
         Run("wait 6");
         Assert.Equal(count, Items.Count);
+    }
+
+    [Fact]
+    public void LeavingAnAreaDuringTheWaveDelayLeavesOneSpawnLoop()
+    {
+        StartRound();
+        EnemyBuilder.Instance.MaxEnemyCount = 100;
+        Run("wait 2");
+        GameSystem.Instance.IsInItemArea.Value = true;
+        Run("wait 0.5");
+        GameSystem.Instance.IsInItemArea.Value = false;
+        Run("wait 2");
+        GameSystem.Instance.IsInEnemyArea.Value = true;
+        Run("wait 0.5");
+        GameSystem.Instance.IsInEnemyArea.Value = false;
+        Run("wait 1");
+        foreach (var item in Items.Skip(2).ToList()) ItemBuilder.Instance.ObjPools.Release(item);
+        Run("wait 2.5");
+        Assert.Equal(16, Enemies.Count);
+        Assert.Equal(4, Items.Count);
+        Run("wait 4");
+        Assert.Equal(20, Enemies.Count);
     }
 
     [Fact]

@@ -73,9 +73,18 @@ namespace PelbeVik {
                         GameSystem.Instance.IsEnemyHas.Value = false;
                     }
                 },
-                target => { Destroy(target);}, true, 40, 50);
+                target => { Destroy(target.gameObject);}, true, 40, 50);
             }
             Setup().Forget();
+        }
+
+        private void OnDisable() {
+            // Cancels the waiting loop and its wave, so that OnEnable starts the only one.
+            waveShootDisp?.Dispose();
+            doTimes = 0;
+            _thisCts.Cancel();
+            _thisCts.Dispose();
+            _thisCts = new CancellationTokenSource();
         }
 
         public virtual async UniTask Setup() {
@@ -115,11 +124,11 @@ namespace PelbeVik {
                     // past MaxEnemyCount by up to ShootTimesOneWave - 1.
                     await UniTask.WaitUntil(
                         () => { return _enemyList.Count < MaxEnemyCount; },
-                        PlayerLoopTiming.Update
+                        PlayerLoopTiming.Update, _thisCts.Token
                     );
                     waveShootDisp = TimeManager.Instance.RunFixedUpdateAct(()=>{
-                        // When the builder is disabled mid-wave, forcing doTimes to the wave size
-                        // lets the wait below finish.
+                        // OnDisable disposes the wave and cancels the wait below; forcing doTimes to
+                        // the wave size is kept as a fallback.
                         if(!gameObject.activeSelf) {
                             doTimes = ShootTimesOneWave;
                             waveShootDisp.Dispose();
@@ -177,9 +186,8 @@ namespace PelbeVik {
             _nowEnemyLevel = v;
             // Level 2 allows 21 enemies and level 3 allows 27.
             MaxEnemyCount = 10 + _nowEnemyLevel*6 - 1;
-            // _nowEnemyLevel / 5 is integer division. Levels 2 to 4 give a factor of 1.1, levels 5
-            // to 9 give 0.1, and level 10 or above gives zero or less.
-            ShootWaveCDTime = _srcShootWaveCDTime * (1 -_nowEnemyLevel /5+0.1f);
+            // Levels 2 to 5 give a factor of 0.7, 0.5, 0.3 and 0.1.
+            ShootWaveCDTime = _srcShootWaveCDTime * (1 -_nowEnemyLevel /5f+0.1f);
         }
     }
 }

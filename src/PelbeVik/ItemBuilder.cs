@@ -63,10 +63,19 @@ namespace PelbeVik {
                         GameSystem.Instance.IsItemHas.Value = false;
                     }
                 },
-                target => { Destroy(target);}, true,
+                target => { Destroy(target.gameObject);}, true,
                 DefaultPoolCount, MaxPoolCount);
             }
             Setup().Forget();
+        }
+
+        private void OnDisable() {
+            // Cancels the waiting loop and its wave, so that OnEnable starts the only one.
+            waveShootDisp?.Dispose();
+            doTimes = 0;
+            _thisCts.Cancel();
+            _thisCts.Dispose();
+            _thisCts = new CancellationTokenSource();
         }
 
         public virtual async UniTask Setup() {
@@ -84,7 +93,7 @@ namespace PelbeVik {
             foreach(var c in new List<ItemBase>(_objList)) {
                 ObjPools.Release(c);
             }
-            // Deactivating ends the spawn loop at its next activeSelf check.
+            // Deactivating cancels the spawn loop in OnDisable.
             gameObject.SetActive(false);
         }
 
@@ -101,11 +110,11 @@ namespace PelbeVik {
                     // be out.
                     await UniTask.WaitUntil(
                         () => { return _objList.Count < MaxEnemyCount; },
-                        PlayerLoopTiming.Update
+                        PlayerLoopTiming.Update, _thisCts.Token
                     );
                     waveShootDisp = TimeManager.Instance.RunFixedUpdateAct(()=>{
-                        // When the builder is disabled mid-wave, forcing doTimes to the wave size
-                        // lets the wait below finish.
+                        // OnDisable disposes the wave and cancels the wait below; forcing doTimes to
+                        // the wave size is kept as a fallback.
                         if(!gameObject.activeSelf) {
                             doTimes = ShootTimesOneWave;
                             waveShootDisp.Dispose();

@@ -7,9 +7,10 @@ public class BaseRoot : MonoBehaviour {
     private BaseWindow currentWindow;
 
     public void CleanUp() {
-        // windows entries may be null, and this loop does not check for them.
+        // windows entries may be null, so empty slots are skipped.
         foreach(BaseWindow w in windows) {
-            w.CleanUp();
+            if (w != null)
+                w.CleanUp();
         }
         // プレハブ本体を削除
         Destroy(gameObject);

@@ -30,7 +30,7 @@ public class SliderAndButton : MonoBehaviour
 	public void setCount(float value)
 	{
 		setCountWithoutNotify(value);
-        onValueChanged?.Invoke(value / rate);
+        onValueChanged?.Invoke(nowValue / rate);
     }
     
 	public void setCountWithoutNotify(float value)

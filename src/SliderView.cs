@@ -306,8 +306,8 @@ public class SliderView : ScrollRect {
 
 		onMoveEnded?.Invoke(centerIdx, viewObjList[halfCount], cellObjList[halfCount]);
 	}
-	public override void OnInitializePotentialDrag(PointerEventData eventData) {
-		base.OnInitializePotentialDrag(eventData);
+	public override void OnBeginDrag(PointerEventData eventData) {
+		base.OnBeginDrag(eventData);
 		// Centre effects are hidden for the whole drag and only shown again when moveTo finishes.
 		setEffectObjs(false);
 		onMoveBegin?.Invoke();

@@ -172,7 +172,7 @@ public class ViewController : Singleton<ViewController>
 
 
 
-        BaseRoot prefab = UnityEngine.Object.Instantiate(rootSetting.prefab, transform);
+        BaseRoot prefab = UnityEngine.Object.Instantiate(rootSetting.prefab, _rootBase);
         // 次のRootに遷移
         nowRoot.setValue(rootSetting);
 
@@ -184,6 +184,7 @@ public class ViewController : Singleton<ViewController>
 
         // 入力出来るようにする
         _isLoading = false;
+        LoadingView.Instance.closeLoading();
     }
 
     /// <summary>

@@ -95,6 +95,7 @@ public class KitTests : GameTest
         Assert.False(slider.increaseBtn.interactable);
         slider.onClickNumberBtn(-20);
         Assert.Equal(0, slider.slider.value);
+        Assert.Equal(0, values.Last());
         Assert.False(slider.decreaseBtn.interactable);
         Assert.True(slider.increaseBtn.interactable);
     }
@@ -203,7 +204,7 @@ public class KitTests : GameTest
         Move(view.moveLeft);
         var twoRight = view.content.Cast<Transform>().First(t => t.localPosition.x == 230).gameObject;
         Move(() => view.moveToCell(twoRight));
-        view.OnInitializePotentialDrag(Pointer);
+        view.OnBeginDrag(Pointer);
         view.OnDrag(new PointerEventData { delta = new Vector2(-70, 0) });
         Move(() => view.OnEndDrag(Pointer));
         Assert.Equal(new[] { 0, 6, 0, 1, 3, 4 }, ended.Select(e => e.Item1));

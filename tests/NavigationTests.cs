@@ -55,8 +55,10 @@ public class NavigationTests : GameTest
     }
 
     [Fact]
-    public void RootTransitionShowsLoadingAndHandsOnItsParameter()
+    public void RootTransitionReplacesTheRootUnderTheRootBaseAndHandsOnItsParameter()
     {
+        var rootBase = new GameObject("RootBase").transform;
+        vc.Set("_rootBase", rootBase);
         vc.Transition(SceneConst.RootName.HOME, 0, false);
         Host.Wait(0.1f);
         var home = Host.Find<BaseRoot>();
@@ -64,7 +66,8 @@ public class NavigationTests : GameTest
         Host.Wait(0.1f);
         Assert.True(home == null);
         Assert.Equal("to title", Window(2).Seen.text);
-        Assert.Contains("loading shown", Show());
+        Assert.Same(rootBase, Host.Find<BaseRoot>().transform.parent);
+        Assert.Contains("loading hidden", Show());
     }
 
     [Fact]
@@ -76,6 +79,7 @@ public class NavigationTests : GameTest
         vc.HistoryBack();
         Assert.True(Window(0).gameObject.activeSelf);
         Assert.False(Window(2).gameObject.activeSelf);
+        Host.Find<BaseRoot>().windows[1] = null;
         vc.clearForTutorial();
         Host.Wait(0.1f);
         Assert.Null(vc.GetTransitionData());

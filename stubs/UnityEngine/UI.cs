@@ -106,7 +106,7 @@ namespace UnityEngine.UI
 
         protected RectTransform viewRect => viewport ? viewport : (RectTransform)transform;
 
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { }
+        public virtual void OnBeginDrag(PointerEventData eventData) { }
         public virtual void OnDrag(PointerEventData eventData) => content.localPosition += eventData.delta;
         public virtual void OnEndDrag(PointerEventData eventData) { }
     }

@@ -61,7 +61,7 @@ public class HomeView : BaseWindow
     private async void OnClkReturn(Unit _)
     {
         PelbeVik.SingletonClass<PelbeVik.GameSystem>.Instance.Reset();
-        RootInst.Instance.LoadGmaeUser();
+        RootInst.Instance.LoadGameUser();
         await SingletonClass<TransitionManager>.Instance.LoadSceneWithFade("Scenes/Boot");
         Singleton<ViewController>.Instance.Transition(SceneConst.RootName.TITLE, 0, false);
     }
@@ -72,7 +72,7 @@ public class HomeView : BaseWindow
     /// </summary>
     private async void OnClkReset(Unit _)
     {
-        RootInst.Instance.LoadGmaeUser();
+        RootInst.Instance.LoadGameUser();
         await SingletonClass<TransitionManager>.Instance.LoadSceneWithFade("Scenes/Game");
         PelbeVik.SingletonClass<PelbeVik.GameSystem>.Instance.Reset();
         Singleton<ViewController>.Instance.Transition(SceneConst.RootName.HOME, 0, false);
@@ -206,7 +206,7 @@ public class HomeView : BaseWindow
     /// <summary>
     /// Only values 1 to 3 change the text; any other value leaves the previous status shown.
     /// </summary>
-    internal void SetBarinStatus(int bwLv)
+    internal void SetBrainStatus(int bwLv)
     {
         if(bwLv == 3)
         {

@@ -33,7 +33,7 @@ public class TitleView : BaseWindow
     /// </summary>
     private async void OnClkStart()
     {
-        RootInst.Instance.LoadGmaeUser();
+        RootInst.Instance.LoadGameUser();
         await SingletonClass<TransitionManager>.Instance.LoadSceneWithFade("Scenes/Game");
         Singleton<ViewController>.Instance.Transition(SceneConst.RootName.HOME, 0, false);
     }

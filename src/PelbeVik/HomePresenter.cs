@@ -35,7 +35,7 @@ namespace PelbeVik {
             }).AddTo(_view);
 
              BrainCentre.Instance.BrainWorkLevel.Subscribe(s => {
-                _view.SetBarinStatus(s);
+                _view.SetBrainStatus(s);
             }).AddTo(_view);
 
             // Game over runs once the view's timer reports that time is over.

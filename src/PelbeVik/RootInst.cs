@@ -59,12 +59,12 @@ namespace PelbeVik {
             // Title
             Singleton<ViewController>.Instance.Transition(SceneConst.RootName.TITLE, 0, false, false);
         }
-        public void LoadGmaeUser() {
+        public void LoadGameUser() {
             // Parented to this persistent object, so the game user survives scene changes.
             _gameUser = Instantiate(_gamePrefab, transform);
         }
-        public void UnLoadGmaeUser() {
-            // Must follow LoadGmaeUser; _gameUser is null otherwise.
+        public void UnLoadGameUser() {
+            // Must follow LoadGameUser; _gameUser is null otherwise.
             Destroy(_gameUser.gameObject);
             _gameUser = null;
         }

@@ -22,7 +22,7 @@ public class MeleeWeapon : MonoBehaviour
     private Vector3 _srcColSize;
     private Vector3 _srcEffectSize;
 
-    private HashSet<int> m_nums = new HashSet<int>();
+    private HashSet<int> m_hitIds = new HashSet<int>();
     
     public void Start()
     {
@@ -39,14 +39,14 @@ public class MeleeWeapon : MonoBehaviour
     /// Level 1 gives 2.5x the collider and level 2 gives 3.5x; the effect scale is derived from the
     /// collider size, not from _srcEffectSize. Other levels leave sizes unchanged.
     /// </summary>
-    public void UpdateSize(int uslv)
+    public void UpdateSize(int sizeLevel)
     {
-        if(uslv == 1)
+        if(sizeLevel == 1)
         {
             m_hitCol.size = _srcColSize * 2.5f;
             _effect.transform.localScale = _srcColSize * 1.25f;
         }
-        else if (uslv == 2)
+        else if (sizeLevel == 2)
         {
             m_hitCol.size = _srcColSize * 3.5f;
             _effect.transform.localScale = _srcColSize * 2.0f;
@@ -59,7 +59,7 @@ public class MeleeWeapon : MonoBehaviour
     /// </summary>
     public void OnDisable()
     {
-        m_nums.Clear();
+        m_hitIds.Clear();
     }
 
     public void Awake()
@@ -69,9 +69,9 @@ public class MeleeWeapon : MonoBehaviour
         m_hitCol.OnTriggerEnterAsObservable().Subscribe(col =>
         {
             int n = col.gameObject.GetInstanceID();
-            if (m_nums.Contains(n) == false)
+            if (m_hitIds.Contains(n) == false)
             {
-                m_nums.Add(n);
+                m_hitIds.Add(n);
 
                 var unit = col.GetComponent<DeDamageable>();
 

@@ -25,10 +25,9 @@ namespace PelbeVik
         [HideInInspector] public R3.ReactiveProperty<bool> Fire=new R3.ReactiveProperty<bool>();
         public void OnMove(InputValue value)
         {
-            Vector2 move = value.Get<Vector2>();
             // Holds the latest stick value until the next message; it is zero once the stick is
             // released.
-            Move = move;
+            Move = value.Get<Vector2>();
         }
         public void OnJump(InputValue value)
         {

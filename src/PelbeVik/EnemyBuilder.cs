@@ -180,7 +180,7 @@ namespace PelbeVik {
         internal void UpdateLevel(int v)
         {
             // Equal or lower levels are ignored.
-            if(v == _nowEnemyLevel || v <= _nowEnemyLevel) {
+            if(v <= _nowEnemyLevel) {
                 return;
             }
             _nowEnemyLevel = v;

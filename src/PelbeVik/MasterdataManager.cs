@@ -20,8 +20,8 @@ namespace PelbeVik
             //byte配列が読み込まれるので、それを使ってMemoryDatabaseのインスタンスを作ります。
             var req = Resources.LoadAsync<TextAsset>("MMAutoMaster");
             await req;
-            var bytes = (req.asset as TextAsset);
-            Data = new MemoryDatabase(bytes.bytes);
+            var asset = req.asset as TextAsset;
+            Data = new MemoryDatabase(asset.bytes);
 
         }
     }
